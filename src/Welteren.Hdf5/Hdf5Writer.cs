@@ -62,18 +62,18 @@ namespace Welteren.Hdf5
             var typeId = ThrowOnFailure(H5T.copy(H5T.C_S1));
             H5T.set_size(typeId, (IntPtr)Encoding.UTF8.GetByteCount(value));
             var spaceId = ThrowOnFailure(H5S.create(H5S.class_t.SCALAR));
-            var dataSetId = ThrowOnFailure(H5A.create(groupId, attributeName, typeId, spaceId));
+            var attributeId = ThrowOnFailure(H5A.create(groupId, attributeName, typeId, spaceId));
             var bytes = Encoding.UTF8.GetBytes(value);
             var handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
             try
             {
-                ThrowOnFailure(H5A.write(dataSetId, typeId, handle.AddrOfPinnedObject()));
+                ThrowOnFailure(H5A.write(attributeId, typeId, handle.AddrOfPinnedObject()));
             }
             finally
             {
                 handle.Free();
             }
-            ThrowOnFailure(H5A.close(dataSetId));
+            ThrowOnFailure(H5A.close(attributeId));
             ThrowOnFailure(H5S.close(spaceId));
             ThrowOnFailure(H5T.close(typeId));
             ThrowOnFailure(H5G.close(groupId));
